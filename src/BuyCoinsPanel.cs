@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using ProductID = EvleVio.ProductID;
 using Prime31;
+using EvleVio;
 
 public class BuyCoinsPanel : MJDisplayState 
 {

@@ -163,7 +163,7 @@ public class EditAccountPanel : MJDisplayState
 				SetupListeners();
 				EvleVioManager.UserEdit(fntCampoNome.text,fntNickName.text.ToLower(), fntCampoEmail.text.ToLower(), btnNewsletter.isChecked, fntCampoConfSenha.text, fntCampoSenha.text);
 				
-				strEditingPass = fntCampoSenha.text;
+				strEditingPass = fntCampoConfSenha.text;
 			}
 		}
 		else if(GlobalData.userCurrentPass != null)
@@ -173,7 +173,7 @@ public class EditAccountPanel : MJDisplayState
 			SetupListeners();
 			EvleVioManager.UserEdit(fntCampoNome.text,fntNickName.text.ToLower(), fntCampoEmail.text.ToLower(), btnNewsletter.isChecked, GlobalData.userCurrentPass, GlobalData.userCurrentPass);
 			
-			strEditingPass = fntCampoSenha.text;
+			strEditingPass = GlobalData.userCurrentPass;
 		}
 		else if(fntCampoSenha.text == strCampoConfSenha || fntCampoSenha.text.Trim().Length < 5)
 		{

@@ -16,7 +16,7 @@ public class HomeController : MenuPieceController {
     void OnDisable()
     {
         EvleVioPanel.OnTorrabexShoppingPanelOpen -= this.EnableAllHandles;
-        EvleVioPanel.OnEvleVioPanelClose -= this.EnableAllHandles;
+        EvleVioPanel.OnTorrabexShoppingPanelClose -= this.DisableAllHandles;
         BuyGamePanel.OnGameBuyClose -= OnPurchaseClose;
         EvleVioPanel.OnTorrabexShoppingPanelOpen -= this.HandleCenterOpen;
         this.DisableAllHandles();

@@ -23,7 +23,7 @@ public class LobbyGameRoomController : LobbyMenuBase
     /// <summary>
     /// Rows currently on screen. UpdateGame destroys and recreates all of them on each rebuild.
     /// </summary>
-    public List<LobbyPlayer> arrPlayers;
+    public List<LobbyPlayer> arrPlayers = new List<LobbyPlayer>();
     /// <summary>
     /// At most one entry per player ID, which AddPlatform enforces. Cleared whenever the local
     /// player leaves.
@@ -31,7 +31,7 @@ public class LobbyGameRoomController : LobbyMenuBase
     public List<LobbyPlayerPlatform> arrPlayersPlatforms = new List<LobbyPlayerPlatform>();
 
     /// <summary>
-    /// Last player count Update has seen. It starts at 0, so the first frame inside a room always
+    /// Last player count Update has seen. Show sets it to 0, so the first frame inside a room always
     /// triggers a rebuild.
     /// </summary>
     int iCurrentPlayers;
@@ -149,6 +149,7 @@ public class LobbyGameRoomController : LobbyMenuBase
         fntMinPlayers.gameObject.SetActiveRecursively(false);
         bShowing = true;
         fTimeOut = 0;
+        iCurrentPlayers = 0;
         lobbyController.currentState = LobbyController.State.GAME_ROOM;        
         if (!MultiplayerClient.instance.IsHost())
         {

@@ -78,6 +78,8 @@ public class MainMenuController : MonoBehaviour {
 			} else if (modoDeJogoController.bActivated){
 				modoDeJogoController.HandleBtnVoltarOnRelease(modoDeJogoController.btnVoltar);
 				Debug.Log("voltando de modo de jogo");
+			} else if (multiplayerSelectController.bActivated){
+				multiplayerSelectController.HandleBtnVoltarOnRelease(multiplayerSelectController.btnVoltar);
 			} else {
 				Debug.Log("fechando");
 				Application.Quit();

@@ -185,6 +185,7 @@ public class StoreServiceAndroidImpl : BaseStoreService, IEvleVioService
 
     private void purchaseSucceededEvent(GooglePurchase purchase)
     {
+		RemovePurchaseListeners();
         Debug.Log("purchaseSucceededEvent: " + purchase);
 		if (EvleVioManager.debugMode) {
 			Debug.Log("HandleIABAndroidManagerpurchaseSucceededEvent: " + purchase.productId + ", " + purchase);

@@ -31,6 +31,7 @@ public class TutorialController : MonoBehaviour
     void HandleBtnFecharOnRelease(MJUIButton target)
     {
         ApplicationData.instance.bTutorial = false;
+        ApplicationData.instance.Save();
         Hide();
     }
 

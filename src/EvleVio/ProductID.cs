@@ -1,0 +1,6 @@
+namespace EvleVio
+{
+    public class ProductID
+    {
+    }
+}

@@ -1,0 +1,3 @@
+public class MJUIButton2 : MJUIButton
+{
+}

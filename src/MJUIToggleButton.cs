@@ -1,0 +1,10 @@
+public class MJUIToggleButton : MJUIButton
+{
+	public bool selected;
+
+	public override void Release()
+	{
+		selected = !selected;
+		base.Release();
+	}
+}
