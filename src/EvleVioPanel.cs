@@ -276,7 +276,7 @@ public class EvleVioPanel : MJDisplayStateContainer
 		}
 		else if(GlobalData.userID != null)
 		{
-			loginByIMEIPanel.gameObject.active = true;
+			loginByIMEIPanel.gameObject.SetActiveRecursively(true);
 			GoToState(shoppingPanel);
 		}
 	}

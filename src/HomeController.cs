@@ -106,6 +106,7 @@ public class HomeController : MenuPieceController {
 
     void SetUnlockGame()
     {
+        if (!PersistentData.instance.gamePurchased) return;
         btnDesbloquear.gameObject.SetActiveRecursively(false);
         btnJogar.transform.localPosition = new Vector3(5.5f, btnJogar.transform.localPosition.y, btnJogar.transform.position.z);
     }
