@@ -29,7 +29,6 @@ public class OnlinePauseController : MenuPieceController
 	{
 		base.Hide();
 		goBG.SetActiveRecursively(false);
-		GameController.instance.bPause = false;
 	}
 	
 	public override void Show()
