@@ -8,7 +8,8 @@ using UnityEngine;
 public static class Program
 {
 	const string Help = "commands: press <object>, hold <player>, release <player>, type <field> <text>, key <KeyCode>, "
-		+ "wait <seconds>, hit <objectA> <objectB>, show, set platform|server|data <value>, quit";
+		+ "wait <seconds>, hit <objectA> <objectB>, show, set platform|server|data|photon|screen <value>, "
+		+ "peer <command> (a second online player: " + Peer.Help + "), quit";
 
 	public static int Main(string[] args)
 	{
@@ -57,6 +58,7 @@ public static class Program
 			case "key": Play.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 			case "wait": EngineHost.Run(float.Parse(arg, CultureInfo.InvariantCulture), Play.Frame); return;
 			case "hit": Play.Hit(arg, w[2]); break;
+			case "peer": Console.WriteLine(Peer.Command(Rest(w))); break;
 			case "show": Console.Write(Scenes.Describe()); return;
 			case "set": Set(arg, w[2]); return;
 			default: Console.WriteLine(Help); return;
@@ -79,6 +81,12 @@ public static class Program
 				if (EvleVioManager.instance != null) EvleVioManager.instance.serviceAddress = value;
 				break;
 			case "data": Application.persistentDataPath = value; break;
+			case "photon": ExitGames.Client.Photon.LoadBalancing.RoomServer.Address = value; break;
+			case "screen":
+				string[] size = value.Split('x');
+				Screen.width = int.Parse(size[0]);
+				Screen.height = int.Parse(size[1]);
+				break;
 			default: Console.WriteLine(Help); break;
 		}
 	}

@@ -258,6 +258,7 @@ public static class Scenes
 		reg.fntCampoConfSenha = Field("ConfSenha", reg.goCadastro);
 		reg.btnNewsletter = Add<UICheckbox>("Newsletter", reg.goCadastro);
 		reg.btnNewsletter.gameObject.AddComponent<BoxCollider>();
+		reg.btnNewsletter.gameObject.AddComponent<UISprite>();
 		reg.btnNewsletter.gameObject.AddComponent<UICheckboxAnimation>();
 		reg.btnCriar = IBtn("BtnCriar", reg.goCadastro, reg, "HandleBtnCriarhandleOnRelease");
 		reg.btnVoltarCadastro = IBtn("BtnVoltarCadastro", reg.goCadastro, reg, "HandleBtnVoltarCadastrohandleOnRelease");
@@ -561,6 +562,7 @@ public static class Scenes
 		ping.pingSprite0 = Add<UISprite>("PingVerde", ping);
 		ping.pingSprite1 = Add<UISprite>("PingAmarelo", ping);
 		ping.pingSprite2 = Add<UISprite>("PingVermelho", ping);
+		foreach (UISprite s in ping.GetComponentsInChildren<UISprite>(true)) s.spriteName = s.name;
 	}
 
 	static Material[] Materials()
@@ -591,6 +593,10 @@ public static class Scenes
 	{
 		foreach (string name in new[] { "HitTroncoAnimation", "FolhasAnimation" })
 			Prefab(name, "PulaMacaco/InGame/" + name).AddComponent<exSprite>();
+		// Blank clips under the names the game plays (MJAudioManager loads them by name).
+		List<string> clips = new List<string> { "musica_menu", "musica_pula_macaco_loop30s0" };
+		for (int i = 0; i < 4; i++) clips.AddRange(new[] { "crash_fall" + i, "boa_jogada" + i, "gripe" + i });
+		foreach (string clip in clips) EngineHost.RegisterResource(clip, new AudioClip { name = clip });
 	}
 
 	#region finding and describing
@@ -667,8 +673,12 @@ public static class Scenes
 			if (input != null) text = input.text;
 			else if (label != null) text = label.text;
 			else if (font != null) text = font.text;
+			else if (go.GetComponent<UISprite>() != null) text = go.GetComponent<UISprite>().spriteName;
 			if (!string.IsNullOrEmpty(text)) sb.Append("  ").Append(t.name).Append(": ").Append(text.Replace("\n", " ")).Append('\n');
 		}
+		MJAudioManager audio = (MJAudioManager)UnityEngine.Object.FindObjectOfType(typeof(MJAudioManager));
+		if (audio != null && audio.musicSource.isPlaying)
+			sb.Append("music: ").Append(audio.musicSource.clip.name).Append(" volume ").Append(audio.musicSource.volume).Append(", effects volume ").Append(audio.fxSource.volume).Append('\n');
 		sb.Append("buttons:");
 		foreach (Transform b in buttons)
 			sb.Append(' ').Append(buttons.FindAll(o => o.name == b.name).Count > 1 ? b.parent.name + "/" + b.name : b.name);

@@ -175,7 +175,7 @@ public class EditAccountPanel : MJDisplayState
 			
 			strEditingPass = GlobalData.userCurrentPass;
 		}
-		else if(fntCampoSenha.text == strCampoConfSenha || fntCampoSenha.text.Trim().Length < 5)
+		else if(fntCampoSenha.text == strCampoSenha || fntCampoSenha.text.Trim().Length < 5)
 		{
 			InformativePanel.instance.Open("Preencha sua senha atual", "Informe sua senha atual, ela deve conter no mínimo 5 caracteres.", false);		
 		}

@@ -267,15 +267,17 @@ public class MJDisplayStateContainer : MJDisplayState
     
     public virtual void GoToPrevState()
     {                        
-        if (--currentStateIndex < 0) currentStateIndex = _arrGOStates.Count - 1;
-        GameObject go = _arrGOStates[currentStateIndex];        
+        int i = _currentStateIndex - 1;
+        if (i < 0) i = _arrGOStates.Count - 1;
+        GameObject go = _arrGOStates[i];        
         GoToState(go);
     }
     
     public virtual void GoToNextState()
     {
-        if (++currentStateIndex >= _arrGOStates.Count) currentStateIndex = 0;
-        GameObject go = _arrGOStates[currentStateIndex];        
+        int i = _currentStateIndex + 1;
+        if (i >= _arrGOStates.Count) i = 0;
+        GameObject go = _arrGOStates[i];        
         GoToState(go);
     }
     

@@ -22,6 +22,7 @@ public class StoreServiceIPhoneImpl : BaseStoreService, IEvleVioService
 	#region Methods
 	public override void AppGetParameters() {
 		GlobalData.IMEI = SystemInfo.deviceUniqueIdentifier;
+		isBillingReady = true;
 		base.AppGetParameters();
 		Debug.Log("iPhone - Unique Device Identifier: " + GlobalData.IMEI);
 	}

@@ -34,6 +34,9 @@ namespace EvleVio
         public static bool IsGamePurchased(BillingItem billingItem)
         {
             string[] arrPurchased = GlobalData.arrBillingPurchased;
+            // The saved flag is this game's own: the other games' icons only read the list.
+            if (billingItem != EvleVioManager.instance.gameID)
+                return System.Array.IndexOf(arrPurchased, billingItem.ToString()) >= 0;
             int len = arrPurchased.Length;
             for (int i = 0; i < len; i++)
             {

@@ -16,22 +16,40 @@ using UnityEngine;
 public abstract class GameTest
 {
 	static readonly string serviceUrl = StartService();
+	// Static collections that start empty are emptied again; every other field gets its first value back.
+	static readonly HashSet<FieldInfo> emptyAtStart = new HashSet<FieldInfo>();
 	static readonly Dictionary<FieldInfo, object> statics = Snapshot();
 
 	protected GameTest()
 	{
+		Fresh();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+		SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
+		Application.platform = RuntimePlatform.Android;
+		Screen.width = 800;
+		Screen.height = 480;
+	}
+
+	static void Fresh()
+	{
 		EngineHost.Reset();
 		foreach (KeyValuePair<FieldInfo, object> s in statics)
 		{
-			if (s.Value is IList list && list.Count == 0 && s.Key.GetValue(null) is IList now) now.Clear();
-			else if (s.Value is IDictionary map && map.Count == 0 && s.Key.GetValue(null) is IDictionary nowMap) nowMap.Clear();
-			else s.Key.SetValue(null, s.Value);
+			if (!emptyAtStart.Contains(s.Key)) s.Key.SetValue(null, s.Value);
+			else if (s.Value is IList list) list.Clear();
+			else ((IDictionary)s.Value).Clear();
 		}
 		ExitGames.Client.Photon.LoadBalancing.RoomServer.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
-		SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
 		Environment.SetEnvironmentVariable("EVLEVIO_SERVICE_URL", serviceUrl);
 		Scenes.RegisterAll();
+	}
+
+	// The game started again, as a new process on the same device and data folder (and maybe another service).
+	protected static void Restart(string service = null)
+	{
+		Fresh();
+		if (service != null) Environment.SetEnvironmentVariable("EVLEVIO_SERVICE_URL", service);
+		StartGame();
 	}
 
 	// The game as it starts: the menu scene, with time for the account panel to connect.
@@ -55,7 +73,11 @@ public abstract class GameTest
 			{
 				if (type.IsGenericTypeDefinition || type.Namespace == "UnityEngine") continue;
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly) values[f] = f.GetValue(null);
+					if (!f.IsLiteral && !f.IsInitOnly)
+					{
+						values[f] = f.GetValue(null);
+						if (values[f] is ICollection c && c.Count == 0 && !(c is Array) && (c is IList || c is IDictionary)) emptyAtStart.Add(f);
+					}
 			}
 		return values;
 	}
