@@ -70,10 +70,12 @@ namespace UnityEngine
 			finally { inFrame = false; Input.EndFrame(); }
 		}
 
+		/// <summary>Steps seconds/frame frames, no faster than real time (a network answer needs that time).</summary>
 		public static void Run(float seconds, float frame = 1f / 30f)
 		{
 			var sw = System.Diagnostics.Stopwatch.StartNew();
-			for (int n = 1; sw.Elapsed.TotalSeconds < seconds; n++)
+			int frames = Math.Max(1, (int)Math.Round(seconds / frame));
+			for (int n = 1; n <= frames; n++)
 			{
 				Step(frame);
 				int wait = (int)((n * frame - sw.Elapsed.TotalSeconds) * 1000);

@@ -44,8 +44,8 @@ public class OnlineTests : GameTest
 		Wait(0.5f);
 	}
 
-	// The game hosts, the peer joins, both are ready and the tutorial is closed.
-	static void HostMatch()
+	// The game hosts, the peer joins and the match loads.
+	static void HostStart()
 	{
 		Online();
 		Play.Press("BtnCreateGame");
@@ -54,6 +54,12 @@ public class OnlineTests : GameTest
 		Wait(0.3f);
 		Play.Press("BtnStartGame");
 		Wait(3f);
+	}
+
+	// ... then both are ready and the tutorial is closed.
+	static void HostMatch()
+	{
+		HostStart();
 		Peer.Command("ready");
 		Wait(0.3f);
 		Play.Press("BtnFechar");
@@ -264,13 +270,7 @@ public class OnlineTests : GameTest
 	[Fact]
 	public void PlayerLeavingShowsNoticeAndLeavesOnlyExit()
 	{
-		Online();
-		Play.Press("BtnCreateGame");
-		Wait(0.3f);
-		Peer.Command("join");
-		Wait(0.3f);
-		Play.Press("BtnStartGame");
-		Wait(3f);
+		HostStart();
 		Peer.Command("leave");
 		Wait(0.5f);
 		Play.Press("BtnFechar");
@@ -278,7 +278,7 @@ public class OnlineTests : GameTest
 		Assert.DoesNotContain("WaitingScreen", Shown());
 		Assert.Contains("panel InterfaceController/DisconnectScreen", Shown());
 		Assert.Contains("Texto: Um jogador saiu do jogo", Shown());
-		Wait(3f);
+		Wait(3.5f); // the notice's 3 s of game time, which the tutorial had held
 		Assert.DoesNotContain("DisconnectScreen", Shown());
 
 		for (int i = 0; i < 3; i++)
