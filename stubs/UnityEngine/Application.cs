@@ -25,14 +25,12 @@ namespace UnityEngine
 		public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set { dataPath = value; } }
 
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, null); }
-		public static void LoadLevel(int index) { LoadLevel(EngineHost.sceneNames[index]); }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			var op = new AsyncOperation();
 			EngineHost.RequestLoad(name, op);
 			return op;
 		}
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(EngineHost.sceneNames[index]); }
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 

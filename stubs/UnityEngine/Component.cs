@@ -11,7 +11,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		internal virtual bool IsOn { get { return true; } }
 
 		/// <summary>Brings the lifecycle up to date: Awake once live, then OnEnable/OnDisable on each change of effective state.</summary>
@@ -31,16 +30,12 @@ namespace UnityEngine
 			if (this is MonoBehaviour mb) Magic.Call(mb, want ? "OnEnable" : "OnDisable");
 		}
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
 
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public HingeJoint hingeJoint { get { return gameObject.hingeJoint; } }
 	}
@@ -61,9 +56,7 @@ namespace UnityEngine
 		{
 			EngineHost.invokes.Add(new EngineHost.Inv { mb = this, method = methodName, time = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(v => ReferenceEquals(v.mb, this)); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(v => ReferenceEquals(v.mb, this) && v.method == methodName); }
-		public bool IsInvoking() { return EngineHost.invokes.Exists(v => ReferenceEquals(v.mb, this)); }
 		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(v => ReferenceEquals(v.mb, this) && v.method == methodName); }
 
 		/// <summary>Runs the routine to its first yield now, then each frame while its object is active.</summary>
@@ -75,10 +68,6 @@ namespace UnityEngine
 			EngineHost.routines.Add(c);
 			c.Advance();
 			return c;
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (var r in EngineHost.routines.ToArray()) if (ReferenceEquals(r.owner, this)) r.Stop();
 		}
 
 		public static void print(object message) { Debug.Log(message); }

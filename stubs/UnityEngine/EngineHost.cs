@@ -101,13 +101,6 @@ namespace UnityEngine
 			Physics.Send(b, "OnCollisionEnter", new Collision(a));
 		}
 
-		/// <summary>Trigger contact: OnTriggerEnter(Collider) on both sides, each seeing the other.</summary>
-		public static void ReportTrigger(Collider a, Collider b)
-		{
-			Physics.Send(a, "OnTriggerEnter", b);
-			Physics.Send(b, "OnTriggerEnter", a);
-		}
-
 		internal static void RequestLoad(string name, AsyncOperation op)
 		{
 			if (op == null && !inFrame) Load(name, null);

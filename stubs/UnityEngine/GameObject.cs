@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -21,7 +20,6 @@ namespace UnityEngine
 			transform = new Transform();
 			Attach(transform);
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
 		/// <summary>A prefab registered as a resource (or a child of one): outside the running scene.</summary>
 		internal bool asset { get { return transform.root.gameObject.isAsset; } set { isAsset = value; } }

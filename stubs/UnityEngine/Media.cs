@@ -48,15 +48,12 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material;
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class TextAsset : Object
@@ -74,7 +71,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public enum AnimationPlayMode { Stop = 0, Queue = 1, Mix = 2 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider?.transform; } }
-		public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
@@ -37,13 +35,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : ""; }
-		public static int GetMask(params string[] names)
-		{
-			int m = 0;
-			foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public class Collider : Component
@@ -137,7 +128,7 @@ namespace UnityEngine
 
 	public class FixedJoint : Joint { }
 
-	public struct JointMotor { public float targetVelocity, force; public bool freeSpin; }
+	public struct JointMotor { public float force; }
 
 	public class HingeJoint : Joint
 	{
@@ -151,12 +142,11 @@ namespace UnityEngine
 		public Collision(Collider other) { collider = other; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = -1, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = ~4;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		/// <summary>Hits the enabled colliders of active objects in the mask, nearest first.</summary>
