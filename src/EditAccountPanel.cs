@@ -107,6 +107,7 @@ public class EditAccountPanel : MJDisplayState
 	private void HandleBtnLogouthandleOnRelease(GameObject target)
 	{
 		SetupListeners();
+		EvleVioManager.OnError -= HandleEvleVioManagerOnError;
 		EvleVioManager.OnError += new System.Action<int, string>(HandleEvleVioManagerOnError1);
 		LockPanel.instance.Open("Desconectando...");
 		EvleVioManager.UserLogout();

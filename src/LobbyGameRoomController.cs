@@ -149,6 +149,7 @@ public class LobbyGameRoomController : LobbyMenuBase
         fntMinPlayers.gameObject.SetActiveRecursively(false);
         bShowing = true;
         fTimeOut = 0;
+        CancelInvoke("HandleVoltarButton");
         iCurrentPlayers = 0;
         lobbyController.currentState = LobbyController.State.GAME_ROOM;        
         if (!MultiplayerClient.instance.IsHost())
@@ -175,9 +176,8 @@ public class LobbyGameRoomController : LobbyMenuBase
         {
             CancelInvoke("JoinGame");
             lobbyController.messageController.Hide();
+            return;
         }
-        // Checked independently of the connection test above, so a connection that arrives late
-        // still hits the timeout if the limit has passed.
         if (fTimeOut > fMaxTimeout)
         {
             CancelInvoke("JoinGame");

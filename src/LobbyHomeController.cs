@@ -29,6 +29,7 @@ public class LobbyHomeController : LobbyMenuBase
 	public override void Show (){
 		base.Show();
 		fTimeOut = 0;
+		CancelInvoke("HandleFecharButton");
 		
 		lobbyController.currentState = LobbyController.State.HOME;
 		if(MultiplayerClient.instance.State == ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient.ClientState.JoinedLobby)
@@ -52,6 +53,7 @@ public class LobbyHomeController : LobbyMenuBase
 			
 			lobbyController.messageController.Hide();
 			MultiplayerClient.instance.StartPing();
+			return;
 		}
 		
 		if(fTimeOut > fMaxTimeout)

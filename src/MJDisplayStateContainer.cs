@@ -78,6 +78,7 @@ public class MJDisplayStateContainer : MJDisplayState
                 for (int i = _arrGOStates.Count - 1; i >= 0; i--) 
                 {
                     go = _arrGOStates[i];
+                    if (go == gameObject) continue;
                     displayState = go.GetComponent<MJDisplayState>();
                     if (displayState == null)
                     {

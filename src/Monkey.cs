@@ -209,7 +209,7 @@ public class Monkey : MonoBehaviour
 		{
 			Monkey tmpMonkey = pCollision.gameObject.GetComponent<Monkey>();
 			
-			if(tmpMonkey.bAlreadyOnTree == false)
+			if(tmpMonkey.bAlreadyOnTree == false || tmpMonkey.hingeJoint == null)
 				return;
 			
 			tmpMonkey.bAlreadyOnTree = false;
@@ -240,7 +240,7 @@ public class Monkey : MonoBehaviour
 			if(GameController.instance.bWin)
 				return;
 			
-			if(Global.gameType == GameController.GameType.RAPIDO_SINGLE)
+			if(Global.gameType == GameController.GameType.RAPIDO_SINGLE || Global.gameType == GameController.GameType.RAPIDO_MULTI_ON)
 			{
 				InGameInterfaceController.instance.feedbackContainer.arrFeedback[tmpMonkey.iMonkeyID].ShowMinus();
 				InGameInterfaceController.instance.placarController.MinusRapidoBanana(tmpMonkey.iMonkeyID);
@@ -258,7 +258,7 @@ public class Monkey : MonoBehaviour
     void EnableCollider()
     {
         this.collider.enabled = true;
-        transform.FindChild("MacacoPelvis/MacacoSpine1/MacacoSpine2").GetComponent<BoxCollider>().enabled = false;
+        transform.FindChild("MacacoPelvis/MacacoSpine1/MacacoSpine2").GetComponent<BoxCollider>().enabled = true;
         bAlreadyOnTree = false;
     }
 	

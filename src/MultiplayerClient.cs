@@ -2,7 +2,7 @@
  * Keeps one Photon client alive across scenes and turns room events into static C# events. Code
  * 254 raises OnPlayerDisconnect; any other code goes to OnMultiplayerMessageRecieved with the
  * value stored under that code. It also measures latency: StartPing sends the local time under
- * code 96 every second, and a receiver echoes that value back under code 95. Subtracting the
+ * code 96 every second, and a receiver echoes that value back to its sender under code 95. Subtracting the
  * echoed time from the current time gives the round trip, which goes to PingViewer together with
  * Photon's RoundTripTime.
  */
@@ -102,10 +102,12 @@ public class MultiplayerClient : LobbyClient
 			
             if (key == 96)
             {
-                // Echoes the received timestamp unchanged, so the difference is later taken
-                // against the original sender's time.
+                // Echoes the received timestamp unchanged to its sender alone, so the difference
+                // is later taken against that sender's own time.
                 long ip = (long)content[key];
-                SendMultiplayerMessage(95, ip);
+                System.Collections.Hashtable echo = new System.Collections.Hashtable();
+                echo.Add((byte)95, ip);
+                loadBalancingPeer.OpRaiseEvent(95, echo, true, 0, new int[] { (int)photonEvent[ParameterCode.ActorNr] });
 				
             }else if(key == 95){
                 long ip = (long)content[key];
@@ -155,7 +157,7 @@ public class MultiplayerClient : LobbyClient
         // The payload is keyed by the event code itself, which is how OnEvent finds it again with
         // content[key].
         data.Add(pType, msg);
-        loadBalancingPeer.OpRaiseEvent(pType, data, true, 0);
+        loadBalancingPeer.OpRaiseEvent(pType, data, pRealible, 0);
     }
 	static System.DateTime JanFirst1970 = new System.DateTime(1970, 1, 1);
 

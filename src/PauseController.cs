@@ -172,7 +172,7 @@ public class PauseController : MenuPieceController {
 			if(ApplicationData.instance.fFXVolume > 0) btnSFX.selected = false;
 			else btnSFX.selected = true;
 			
-			if(EvleVio.GlobalData.userID == null) EvleVioManager.LogEvent("Pula Macaco/UsuarioNaoLogado/Jogar/Pause", true);
+			if(EvleVio.GlobalData.userID == null) EvleVioManager.LogEvent("Pula Macaco/Usuário não logado/Jogar/Pause", true);
 			else EvleVioManager.LogEvent("Pula Macaco/UsuarioLogado/Jogar/Pause", true);
 		}
 		else
@@ -180,7 +180,7 @@ public class PauseController : MenuPieceController {
 			InGameInterfaceController.instance.HideAll();
 			goBG.SetActiveRecursively(false);
 			GameController.instance.bPause = false;
-			if(EvleVio.GlobalData.userID == null) EvleVioManager.EndTimdEvent("Pula Macaco/UsuarioNaoLogado/Jogar/Pause");
+			if(EvleVio.GlobalData.userID == null) EvleVioManager.EndTimdEvent("Pula Macaco/Usuário não logado/Jogar/Pause");
 			else EvleVioManager.EndTimdEvent("Pula Macaco/UsuarioLogado/Jogar/Pause");
 		}
 		

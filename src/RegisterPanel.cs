@@ -145,7 +145,7 @@ public class RegisterPanel : MJDisplayStateContainer
 		}
 	
 		// Compara senhas
-		if (fntCampoSenha.text == strCampoSenha || fntCampoSenha.text.ToLower() != fntCampoConfSenha.text.ToLower()) {
+		if (fntCampoSenha.text == strCampoSenha || fntCampoSenha.text != fntCampoConfSenha.text) {
 			InformativePanel.instance.Open("Senhas diferentes", "As senhas digitadas devem estar iguais.", false);
 			return;
 		}	
@@ -153,6 +153,7 @@ public class RegisterPanel : MJDisplayStateContainer
 		EvleVio.GlobalData.userCurrentPass = fntCampoSenha.text;
 		LockPanel.instance.Open("Registrando...");
 		// Subscribing before UserRegister means a result raised during that call is not missed.
+		RemoveListeners();
 		SetupListeners();
 		EvleVio.GlobalData.userEmail = fntCampoEmail.text;
 		// Nickname and e-mail are sent in lower case. Name and password are sent as typed.

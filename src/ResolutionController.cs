@@ -15,7 +15,7 @@ public class ResolutionController : MonoBehaviour
 
     public static Vector3 OffsetToResolution(Vector3 pOffset, Vector2 pResolution)
     {
-        Vector2 tmpOffset = new Vector3(pOffset.x * (pResolution.x / fBaseWidth), pOffset.y * (pResolution.y / fBaseHeight), pOffset.z);
+        Vector3 tmpOffset = new Vector3(pOffset.x * (pResolution.x / fBaseWidth), pOffset.y * (pResolution.y / fBaseHeight), pOffset.z);
         return tmpOffset;
     }
 

@@ -28,6 +28,7 @@ public class StoreItemsContainer : MonoBehaviour {
 		transform.localPosition = new Vector3(0, 104.5f, 1);
 		
 		foreach (GameIconBox giBox in gamesIcons) {
+			if (giBox == null) continue;
 		    int iconID = (int)giBox.billingItem + 1;
 			 
 			if ( iconID == EvleVio.GlobalData.GAME_ID && giBox != null) {

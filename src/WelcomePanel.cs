@@ -114,6 +114,8 @@ public class WelcomePanel : MJDisplayState {
         // The generic handler is swapped for the recovery one so that a failure shows the recovery
         // title. LockPanel stays open until HandleForgotPass or the error handler closes it.
         EvleVioManager.OnError -= HandleCenterError;
+        EvleVioManager.OnError -= HandleCenterLoginError;
+        EvleVioManager.OnError -= HandleCenterPassRecoveryError;
         EvleVioManager.OnError += HandleCenterPassRecoveryError;
         
         LockPanel.instance.Open("Solicitando...");

@@ -341,7 +341,7 @@ namespace EvleVio
             GlobalData.activeSession = Convert.ToString(pResponse["session"]);
 			if (GlobalData.activeSession == "52@LOGOUT")
 				return;
-            GlobalData.userID = Convert.ToString(pResponse["id_user"]);
+            GlobalData.userID = pResponse["id_user"] == null ? null : Convert.ToString(pResponse["id_user"]);
             
             if (pResponse["nome"] != null)
                 GlobalData.userName = Convert.ToString(pResponse["nome"]);
@@ -354,7 +354,7 @@ namespace EvleVio
 
             GlobalData.billingBalance = Convert.ToInt32(pResponse["billing_balance"]);      
 
-            ArrayList rPurchasedItems = pResponse["billing_purchased"] as ArrayList;
+            ArrayList rPurchasedItems = pResponse["billing_purchased"] as ArrayList ?? new ArrayList();
             if (EvleVioManager.debugMode)
             {
                 Debug.Log("\tActive session: " + GlobalData.activeSession);

@@ -193,11 +193,17 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		// Queues a copy of the data, with the sender's actor number, to the other players in the room.
 		public bool OpRaiseEvent(byte eventCode, Hashtable evData, bool sendReliable, byte channelId)
 		{
+			return OpRaiseEvent(eventCode, evData, sendReliable, channelId, null);
+		}
+
+		// ... or to the players with the given actor numbers only.
+		public bool OpRaiseEvent(byte eventCode, Hashtable evData, bool sendReliable, byte channelId, int[] targetActors)
+		{
 			Room room = client.CurrentRoom;
 			if (room == null) return false;
 			foreach (PhotonPlayer player in room.Players.Values)
 			{
-				if (player == client.LocalPlayer) continue;
+				if (player == client.LocalPlayer || (targetActors != null && System.Array.IndexOf(targetActors, player.ID) < 0)) continue;
 				EventData ev = new EventData();
 				ev.Code = eventCode;
 				ev[ParameterCode.ActorNr] = client.LocalPlayer.ID;

@@ -118,14 +118,26 @@ public class AccountTests : GameTest
 		s = Scenes.Describe();
 		Assert.Contains("buttons: BtnSignUp BtnLogin IconBancoImobiliario/BtnDownload IconCilada/BtnDownload IconAutorama/BtnDownload", s);
 		Assert.Empty(EngineHost.Exceptions);
+
+		// A device answer with no user and no purchases list is no session either.
+		Restart(FakeService(line => line.Contains("AppGetParameters") ? Parameters(4) : "{\"status\":200,\"data\":{\"session\":\"s1\"}}"));
+		Assert.True(EvleVioManager.isReady);
+		Assert.Null(GlobalData.userID);
+		Assert.Contains("/Welcome\n", Scenes.Describe());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	static string Parameters(int lastValidVersion)
+	{
+		string game = "{\"gid\":1,\"billing_type\":\"PULAMACACO\",\"billing_value\":30,\"img\":\"i\",\"url\":\"http://store.test/new\",\"cmd\":\"c\",\"nome\":\"Jogo 1\"}";
+		return "{\"status\":200,\"data\":{\"refresh_time_userinfo\":0,\"last_valid_version\":" + lastValidVersion + ",\"menu\":{\"jogo1\":" + game + "}}}";
 	}
 
 	[Fact]
 	public void OutOfDateVersionSendsThePlayerToTheNewVersion()
 	{
-		string game = "{\"gid\":1,\"billing_type\":\"PULAMACACO\",\"billing_value\":30,\"img\":\"i\",\"url\":\"http://store.test/new\",\"cmd\":\"c\",\"nome\":\"Jogo 1\"}";
 		Environment.SetEnvironmentVariable("EVLEVIO_SERVICE_URL", FakeService(line => line.Contains("AppGetParameters")
-			? "{\"status\":200,\"data\":{\"refresh_time_userinfo\":0,\"last_valid_version\":5,\"menu\":{\"jogo1\":" + game + "}}}"
+			? Parameters(5)
 			: "{\"status\":223,\"description\":\"\"}"));
 		StartGame();
 		Assert.StartsWith("Atenção!: Este aplicativo está desatualizado", Message());
@@ -178,7 +190,8 @@ public class AccountTests : GameTest
 			new[] { "Nickname", "maria-s", "Preencha seu nickname: Seu nickname não deve conter caracteres especiais." },
 			new[] { "Nickname", "Maria_S", "Preencha sua senha: Informe uma senha com no mínimo 5 caracteres." },
 			new[] { "Senha", "segredo1", "Senhas diferentes: As senhas digitadas devem estar iguais." },
-			new[] { "ConfSenha", "SEGREDO1", "Não foi possível realizar seu cadastro: Tente novamente em alguns instantes." },
+			new[] { "ConfSenha", "SEGREDO1", "Senhas diferentes: As senhas digitadas devem estar iguais." },
+			new[] { "ConfSenha", "segredo1", "Não foi possível realizar seu cadastro: Tente novamente em alguns instantes." },
 			new[] { "Email", Mail("Nova").ToUpper(), "Conta criada com sucesso!: Memorize seus dados e utilize-os sempre que acessar a Torrabex Center. Agora divirta-se!" },
 		};
 		foreach (string[] c in cases)
@@ -331,6 +344,9 @@ public class AccountTests : GameTest
 		Application.LoadLevel(Scenes.Menu);
 		Wait(1f);
 		Assert.Equal((1280 - 330) / 3f, Play.Need("StoreItems/Content").GetComponent<UIGrid>().cellWidth);
+		StoreItemsContainer strip = Play.Need("StoreItems").GetComponent<StoreItemsContainer>();
+		strip.gamesIcons = strip.gamesIcons.Append(null).ToArray();
+		strip.CheckIcons();
 	}
 
 	[Fact]

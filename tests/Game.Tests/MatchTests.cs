@@ -180,6 +180,8 @@ public class MatchTests : GameTest
 		Grab("monkey1", 3);
 		for (int i = 0; i < 6; i++) Launch(i % 2);
 		Play.Hit("monkey1", "Tronco");
+		Play.Hit("monkey0", "monkey1");
+		Assert.Empty(EngineHost.Exceptions);
 		Assert.Equal(new[] { 5, 5 }, new[] { Launched(0), Launched(1) });
 		Launch(0);
 		Assert.Equal(5, Launched(0));

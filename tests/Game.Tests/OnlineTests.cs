@@ -165,6 +165,17 @@ public class OnlineTests : GameTest
 		Peer.Command("join");
 		Wait(0.5f);
 		Assert.Equal(2, Icons().Length);
+
+		// A third player's ping is echoed back to that player alone.
+		LobbyClient third = new GameObject("Third").AddComponent<LobbyClient>();
+		third.Connect();
+		Wait(0.2f);
+		third.OpJoinRoom(peer.CurrentRoom.Name);
+		Wait(0.2f);
+		third.loadBalancingPeer.OpRaiseEvent(96, new Hashtable { { (byte)96, 5L } }, true, 0);
+		Wait(0.3f);
+		Assert.False(peer.Got.ContainsKey(95));
+		UnityEngine.Object.Destroy(third.gameObject);
 		Play.Press("LobbyGameRoom/BtnVoltar");
 		Wait(0.5f);
 		Assert.Equal(-1, peer.Got[(byte)LobbyClient.LobbyMessageType.LOBBY_KICK]);
@@ -208,6 +219,19 @@ public class OnlineTests : GameTest
 		Wait(3f);
 		Assert.Contains("panel Lobby/LobbyHome", Shown());
 		Assert.DoesNotContain("Erro", Shown());
+
+		// Closed and opened again before the error's own close: the new lobby stays open.
+		Play.Press("BtnFechar");
+		RoomServer.Address = "photon.invalid:5055";
+		Play.Press("BtnOnline");
+		Wait(8f);
+		Assert.Contains("Text: Erro ao conectar...", Shown());
+		RoomServer.Address = "127.0.0.1:5055";
+		Play.Press("BtnFechar");
+		Play.Press("BtnOnline");
+		Wait(3f);
+		Assert.Contains("panel Lobby/LobbyHome", Shown());
+		Assert.DoesNotContain("Conectando", Shown());
 	}
 
 	[Fact]

@@ -63,6 +63,7 @@ public class SharedPartsTests : GameTest
 	public void FlowLoadsOnceTheSceneHasTransitionedOut()
 	{
 		StartGame();
+		MJFlow.instance.preLoadingSceneName = "";
 		new GameObject("SceneController").AddComponent<SlowScene>();
 		Tap("Welcome/BtnClose", "BtnJogar", "BtnOffline", "BtnClassicoSingleplayer", "NumeroDeJogadores/BtnJogar");
 		Assert.Equal(Scenes.Menu, Application.loadedLevelName);
@@ -153,6 +154,7 @@ public class SharedPartsTests : GameTest
 		Assert.True(child.transform.position == new Vector3(60, 60, 0));
 		Assert.Equal(new Vector2(0.5f, 0.5f), rootSprite.scale);
 		Assert.Equal(new Vector2(0.5f, 0.5f), childSprite.scale);
+		Assert.Equal(5f, ResolutionController.OffsetToResolution(new Vector3(10, 10, 5), new Vector2(512, 768)).z);
 	}
 
 	class Pages : MonoBehaviour

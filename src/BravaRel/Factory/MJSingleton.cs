@@ -72,9 +72,9 @@ namespace BravaRel.Factory
 
             goSingleton = FindOrCreateGOFromScene<T>(pPersists);
 
-            if (!instance.goSingletonsHash.ContainsKey(typeof(T)))
+            if (!goSingletonsKeys.Contains(goSingleton.component))
             {
-                instance.goSingletonsHash.Add(typeof(T), goSingleton);
+                instance.goSingletonsHash[typeof(T)] = goSingleton;
                 goSingletonsKeys.Add(goSingleton.component);
             }
 

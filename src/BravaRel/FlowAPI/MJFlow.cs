@@ -81,7 +81,7 @@ namespace BravaRel.FlowAPI
             _bLoadingPreLoadScene = true;
             _bLoadingTargetScene = false;
             
-            if (preLoadingSceneName == null)
+            if (string.IsNullOrEmpty(preLoadingSceneName))
             {
                 LoadTargetScene();
             }
