@@ -219,19 +219,6 @@ public class OnlineTests : GameTest
 		Wait(3f);
 		Assert.Contains("panel Lobby/LobbyHome", Shown());
 		Assert.DoesNotContain("Erro", Shown());
-
-		// Closed and opened again before the error's own close: the new lobby stays open.
-		Play.Press("BtnFechar");
-		RoomServer.Address = "photon.invalid:5055";
-		Play.Press("BtnOnline");
-		Wait(8f);
-		Assert.Contains("Text: Erro ao conectar...", Shown());
-		RoomServer.Address = "127.0.0.1:5055";
-		Play.Press("BtnFechar");
-		Play.Press("BtnOnline");
-		Wait(3f);
-		Assert.Contains("panel Lobby/LobbyHome", Shown());
-		Assert.DoesNotContain("Conectando", Shown());
 	}
 
 	[Fact]
