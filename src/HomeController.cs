@@ -108,7 +108,7 @@ public class HomeController : MenuPieceController {
     {
         if (!PersistentData.instance.gamePurchased) return;
         btnDesbloquear.gameObject.SetActiveRecursively(false);
-        btnJogar.transform.localPosition = new Vector3(5.5f, btnJogar.transform.localPosition.y, btnJogar.transform.position.z);
+        btnJogar.transform.localPosition = new Vector3(5.5f, btnJogar.transform.localPosition.y, btnJogar.transform.localPosition.z);
     }
 
     public override void Show() {
