@@ -69,12 +69,12 @@ public class MultiplayerClient : LobbyClient
 			
 			System.Collections.Hashtable content = photonEvent[ParameterCode.CustomEventContent] as System.Collections.Hashtable;
             byte key = photonEvent.Code; 
-            if (key == 254){
+            if (key == EventCode.Leave){
                 int player = 0;
                 // The player number is read only when present; otherwise handlers receive 0.
-                if (photonEvent.Parameters.ContainsKey(254))
+                if (photonEvent.Parameters.ContainsKey(ParameterCode.ActorNr))
                 {
-                    player = (int)photonEvent[254];
+                    player = (int)photonEvent[ParameterCode.ActorNr];
                 }
 
                 if (OnPlayerDisconnect != null)
@@ -104,14 +104,13 @@ public class MultiplayerClient : LobbyClient
             {
                 // Echoes the received timestamp unchanged to its sender alone, so the difference
                 // is later taken against that sender's own time.
-                long ip = (long)content[key];
+                long sentTime = (long)content[key];
                 System.Collections.Hashtable echo = new System.Collections.Hashtable();
-                echo.Add((byte)95, ip);
+                echo.Add((byte)95, sentTime);
                 loadBalancingPeer.OpRaiseEvent(95, echo, true, 0, new int[] { (int)photonEvent[ParameterCode.ActorNr] });
 				
             }else if(key == 95){
-                long ip = (long)content[key];
-                ShowPing(ip);
+                ShowPing((long)content[key]);
             }
 		}
 
@@ -122,7 +121,7 @@ public class MultiplayerClient : LobbyClient
         // The guard stops repeated calls from stacking several one-second schedules.
         if (!IsInvoking("MultiplayerPing"))
         {
-            InvokeRepeating("MultiplayerPing", 1f, 1f);
+            InvokeRepeating("MultiplayerPing", pingInterval, pingInterval);
         }
     }
 

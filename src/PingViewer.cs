@@ -45,8 +45,8 @@ public class PingViewer : MonoBehaviour {
 	
 	public void SetPing(long pPing, long pServerPing) {
 		
-		 fPingServer = (float)pServerPing;
-		 fPingPlayer = (float)pPing;
+		 fPingServer = pServerPing;
+		 fPingPlayer = pPing;
 		
 		// Example: a server ping of 350 is above 300 but not above 420, so only pingSprite1 is
 		// shown; 421 or more shows only pingSprite2.
