@@ -269,7 +269,7 @@ public class EvleVioPanel : MJDisplayStateContainer
 
 		lockPanel.Close();
 		
-		if(4 < GlobalData.lastValidVersion)
+		if(GlobalData.CURRENT_VERSION < GlobalData.lastValidVersion)
 		{
 			InformativePanel.OnConfirm += HandleGameOutOfDateConfirm;
 			InformativePanel.instance.Open("Atenção!", "Este aplicativo está desatualizado, você deve atualizá-lo para acessar a sua conta.\nClique em \"OK\" para baixar a versão mais recente e divirta-se!", true);

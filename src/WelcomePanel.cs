@@ -3,7 +3,7 @@
  * recovery, opens the register panel, and moves to the shopping panel when login succeeds. Results
  * come back through static EvleVioManager events, and the panel subscribes to them while it
  * is enabled. Each action changes which OnError handler is attached, and that handler sets the
- * title of the error dialog. When lastValidVersion exceeds 4, login and register show an
+ * title of the error dialog. When lastValidVersion exceeds CURRENT_VERSION, login and register show an
  * out-of-date notice instead, and confirming it opens the game's URL.
  */
 using UnityEngine;
@@ -84,9 +84,7 @@ public class WelcomePanel : MJDisplayState {
 
     void HandleBtnRegisterhandleOnRelease(GameObject target) {
 
-        // Login and register check the same version limit, so changing the limit means changing
-        // both places.
-        if (4 < EvleVio.GlobalData.lastValidVersion) {
+        if (EvleVio.GlobalData.CURRENT_VERSION < EvleVio.GlobalData.lastValidVersion) {
             InformativePanel.OnConfirm += HandleGameOutOfDateConfirm;
             InformativePanel.instance.Open("Atenção!", "Este aplicativo está desatualizado, você deve atualizá-lo para acessar a sua conta.\nClique em confirmar para baixar a versão mais recente e divirta-se!", true);
         } else {
@@ -125,7 +123,7 @@ public class WelcomePanel : MJDisplayState {
     void HandleBtnLoginhandleOnRelease(GameObject target = null) {
         Debug.Log("HandleBtnLoginhandleOnRelease");
 
-        if (4 < EvleVio.GlobalData.lastValidVersion) {
+        if (EvleVio.GlobalData.CURRENT_VERSION < EvleVio.GlobalData.lastValidVersion) {
             InformativePanel.OnConfirm += HandleGameOutOfDateConfirm;
             InformativePanel.instance.Open("Atenção!", "Este aplicativo está desatualizado, você deve atualizá-lo para acessar a sua conta.\nClique em confirmar para baixar a versão mais recente e divirta-se!", true);
         } else {

@@ -37,15 +37,15 @@ namespace EvleVio
             get
             {
                 Debug.Log("Getting LumosID - GameID: " + GAME_ID);
-                switch (GAME_ID - 1)
+                switch (GAME_ID)
                 {
-                    case 3:
+                    case 4:
                         return "YOUR_LUMOS_APP_ID_AUTORAMA";
-                    case 1:
-                        return "YOUR_LUMOS_APP_ID_BANCOIMOBILIARIO";
                     case 2:
+                        return "YOUR_LUMOS_APP_ID_BANCOIMOBILIARIO";
+                    case 3:
                         return "YOUR_LUMOS_APP_ID_CILADA";
-                    case 0:
+                    case 1:
                         return "YOUR_LUMOS_APP_ID_PULAMACACO";
                     default:
                         return null;
