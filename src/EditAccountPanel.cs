@@ -68,7 +68,7 @@ public class EditAccountPanel : MJDisplayState
 	
 		EvleVioManager.OnUserEdit -= HandleUserEdit;
 		EvleVioManager.OnUserLogout -= HandlerUserLogout;
-		EvleVioManager.OnError -= HandleEvleVioManagerOnError1;
+		EvleVioManager.OnError -= HandleLogoutError;
 	}
 
 	public override void TransitionIn()
@@ -108,16 +108,16 @@ public class EditAccountPanel : MJDisplayState
 	{
 		SetupListeners();
 		EvleVioManager.OnError -= HandleEvleVioManagerOnError;
-		EvleVioManager.OnError += new System.Action<int, string>(HandleEvleVioManagerOnError1);
+		EvleVioManager.OnError += HandleLogoutError;
 		LockPanel.instance.Open("Desconectando...");
 		EvleVioManager.UserLogout();
 		EvleVioManager.LogEvent("Editar Conta/Logout");
 	}
 	
-	private void HandleEvleVioManagerOnError1 (int arg1, string arg2)
+	private void HandleLogoutError (int arg1, string arg2)
 	{
 		RemoveListeners();
-		EvleVioManager.OnError += new System.Action<int, string>(HandleEvleVioManagerOnError);
+		EvleVioManager.OnError += HandleEvleVioManagerOnError;
 		LockPanel.instance.Close();
 		
 		if(arg1 != -31)
