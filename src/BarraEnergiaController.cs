@@ -76,10 +76,10 @@ public class BarraEnergiaController : MonoBehaviour {
 					arrBarraEnergia[2].GetComponent<MJUISnapToAnchor2>().SnapToScreen();
 					
 					arrBarraEnergia[3].SetActiveRecursively(false);
-					( ( exSprite )arrBarraEnergia[1].transform.FindChild( "sprBG" ).GetComponent< exSprite >() ).anchor = exPlane.Anchor.BotCenter;
+					arrBarraEnergia[1].transform.FindChild( "sprBG" ).GetComponent< exSprite >().anchor = exPlane.Anchor.BotCenter;
 					arrBarraEnergia[1].transform.Find( "sprBG" ).transform.localPosition = new Vector3( 0.0f, -114.0f, -2.0f );
 
-					( arrBarraEnergia[1].transform.FindChild( "gauge" ).GetComponent< exSprite >() as exSpriteBase ).scale = new Vector2( 1.0f, -1.0f );
+					arrBarraEnergia[1].transform.FindChild( "gauge" ).GetComponent< exSprite >().scale = new Vector2( 1.0f, -1.0f );
 					arrBarraEnergia[1].transform.FindChild( "gauge" ).transform.localPosition = new Vector3(0.0f, 114.0f, -1.0f);
 					break;			
 			case 4:
@@ -87,10 +87,10 @@ public class BarraEnergiaController : MonoBehaviour {
 				arrBarraEnergia[0].GetComponent<MJUISnapToAnchor2>().fXOffset = -30;
 				arrBarraEnergia[0].GetComponent<MJUISnapToAnchor2>().fYOffset = -200;
 				arrBarraEnergia[0].GetComponent<MJUISnapToAnchor2>().SnapToScreen();
-				( ( exSprite )arrBarraEnergia[0].transform.FindChild( "sprBG" ).GetComponent< exSprite >() ).anchor = exPlane.Anchor.BotCenter;
+				arrBarraEnergia[0].transform.FindChild( "sprBG" ).GetComponent< exSprite >().anchor = exPlane.Anchor.BotCenter;
 				arrBarraEnergia[0].transform.FindChild( "sprBG" ).transform.localPosition = new Vector3( 0.0f, -114.0f, -2.0f );
 
-				( arrBarraEnergia[0].transform.FindChild( "gauge" ).GetComponent< exSprite >() as exSpriteBase ).scale = new Vector2( 1.0f, -1.0f );
+				arrBarraEnergia[0].transform.FindChild( "gauge" ).GetComponent< exSprite >().scale = new Vector2( 1.0f, -1.0f );
 				arrBarraEnergia[0].transform.FindChild( "gauge" ).transform.localPosition = new Vector3(0.0f, 114.0f, -1.0f);
 				arrBarraEnergia[0].transform.localScale = new Vector3(.5f, .5f, 1);
 				
@@ -98,10 +98,10 @@ public class BarraEnergiaController : MonoBehaviour {
 				arrBarraEnergia[1].GetComponent<MJUISnapToAnchor2>().fXOffset = 30;
 				arrBarraEnergia[1].GetComponent<MJUISnapToAnchor2>().fYOffset = -200;
 				arrBarraEnergia[1].GetComponent<MJUISnapToAnchor2>().SnapToScreen();
-				( ( exSprite )arrBarraEnergia[1].transform.FindChild( "sprBG" ).GetComponent< exSprite >() ).anchor = exPlane.Anchor.BotCenter;
+				arrBarraEnergia[1].transform.FindChild( "sprBG" ).GetComponent< exSprite >().anchor = exPlane.Anchor.BotCenter;
 				arrBarraEnergia[1].transform.FindChild( "sprBG" ).transform.localPosition = new Vector3( 0.0f, -114.0f, -2.0f );
 
-				( arrBarraEnergia[1].transform.FindChild( "gauge" ).GetComponent< exSprite >() as exSpriteBase ).scale = new Vector2( 1.0f, -1.0f );
+				arrBarraEnergia[1].transform.FindChild( "gauge" ).GetComponent< exSprite >().scale = new Vector2( 1.0f, -1.0f );
 				arrBarraEnergia[1].transform.FindChild( "gauge" ).transform.localPosition = new Vector3(0.0f, 114.0f, -1.0f);
 				arrBarraEnergia[1].transform.localScale = new Vector3(.5f, .5f, 1);
 				
@@ -123,7 +123,7 @@ public class BarraEnergiaController : MonoBehaviour {
 
 	public void SetAlturaEnergia(float pHeight, int pID)
 	{
-		exSprite lSprBar = (exSprite)	arrBarraEnergia[pID].transform.FindChild("sprBG").GetComponent<exSprite>();
+		exSprite lSprBar = arrBarraEnergia[pID].transform.FindChild("sprBG").GetComponent<exSprite>();
 		lSprBar.height			=	pHeight;
 	}
 }

@@ -150,7 +150,7 @@ public class Monkey : MonoBehaviour
 				tmpRig.useGravity = false;
 			}
 			
-			HingeJoint hingeJoint = gameObject.AddComponent<HingeJoint>() as HingeJoint;
+			HingeJoint hingeJoint = gameObject.AddComponent<HingeJoint>();
 			hingeJoint.connectedBody = pCollision.gameObject.rigidbody;
 			
 			hingeJoint.motor = new JointMotor{force = 1};

@@ -48,7 +48,7 @@ namespace BravaRel.Factory
 
         public static GOSingleton GetSingletonGO<T>(bool pPersists = false) where T: Component
         {
-            return (GOSingleton)instance.FindGOInstance<T>(pPersists);
+            return instance.FindGOInstance<T>(pPersists);
         }
 
         public static T GetScriptSingleton<T>(bool pPersists = false)  where T : new()
