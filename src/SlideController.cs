@@ -11,7 +11,7 @@ public class SlideController {
 	private int _iCurrentPage;
 	private int _iPrevPage;
 	
-	private float _iAmtToPan;
+	private float _fAmtToPan;
 	public float pixelSensitivity = 10f;
 	
 	private float _fAmtToSlide;
@@ -28,11 +28,11 @@ public class SlideController {
 			return;
 		
         if( Input.GetMouseButtonUp( 0 ) ) {
-            _iAmtToPan = Input.mousePosition.x - _fPrevXPos;
+            _fAmtToPan = Input.mousePosition.x - _fPrevXPos;
 		} else {
-			if ( ( _iAmtToPan < -pixelSensitivity || _fAmtPannedHorizontally <= ( -Screen.width / 6 ) ) && _iCurrentPage < (_arrSlidePages.Length - 1) ) {
+			if ( ( _fAmtToPan < -pixelSensitivity || _fAmtPannedHorizontally <= ( -Screen.width / 6 ) ) && _iCurrentPage < (_arrSlidePages.Length - 1) ) {
 				SlideLeft();
-			} else if ( ( _iAmtToPan > pixelSensitivity || _fAmtPannedHorizontally >= ( Screen.width / 6) ) && _iCurrentPage > 0 ) {
+			} else if ( ( _fAmtToPan > pixelSensitivity || _fAmtPannedHorizontally >= ( Screen.width / 6) ) && _iCurrentPage > 0 ) {
 				SlideRight();
 			} else {
 				if ( _fAmtPannedHorizontally != 0 )
@@ -40,7 +40,7 @@ public class SlideController {
 			}
 				
 			_fAmtPannedHorizontally = 0f;
-			_iAmtToPan = 0f;
+			_fAmtToPan = 0f;
 		}
 		
 		if( Input.GetMouseButtonDown( 0 ) ) {
@@ -72,10 +72,10 @@ public class SlideController {
 		int iLen = _arrSlidePages.Length;
 		
 		for(int i = 0; i < iLen; ++i) {
-			_arrSlidePages[i].localPosition += new Vector3(_iAmtToPan, 0, 0);
+			_arrSlidePages[i].localPosition += new Vector3(_fAmtToPan, 0, 0);
 		}
 		
-		_fAmtPannedHorizontally += _iAmtToPan;
+		_fAmtPannedHorizontally += _fAmtToPan;
 	}
 	
 	private void SlideLeft() {
