@@ -35,7 +35,7 @@ public static class Scenes
 		inactive.Clear();
 	}
 
-	static GameObject G(UnityEngine.Object o)
+	static GameObject GameObjectOf(UnityEngine.Object o)
 	{
 		return o is Component c ? c.gameObject : o as GameObject;
 	}
@@ -44,7 +44,7 @@ public static class Scenes
 	{
 		GameObject go = new GameObject(name);
 		if (!active) inactive.Add(go);
-		if (parent != null) go.transform.parent = G(parent).transform;
+		if (parent != null) go.transform.parent = GameObjectOf(parent).transform;
 		else roots.Add(go);
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
@@ -339,10 +339,8 @@ public static class Scenes
 		foreach (UIButtonActivate a in imei.GetComponentsInChildren<UIButtonActivate>()) a.state = false;
 
 		// Buy this game with coins
-		TweenTransform t1; TweenColor t2, t3;
 		BuyGamePanel buy = p.buyGamesPanel = Add<BuyGamePanel>("BuyGame", store, false);
-		GameObject content = Overlay(buy, out t1, out t2, out t3);
-		buy.contentTween = t1; buy.contentTween2 = t2; buy.overlayTween = t3;
+		GameObject content = Overlay(buy, out buy.contentTween, out buy.contentTween2, out buy.overlayTween);
 		buy.evleVioPanel = p;
 		buy.uiItens = Go("UIItens", content);
 		buy.fntName = Label("Name", buy.uiItens);
@@ -359,14 +357,12 @@ public static class Scenes
 
 		// Waiting overlay
 		LockPanel lockPanel = p.lockPanel = Add<LockPanel>("Lock", store, false);
-		content = Overlay(lockPanel, out t1, out t2, out t3);
-		lockPanel.contentTween = t1; lockPanel.contentTween2 = t2; lockPanel.overlayTween = t3;
+		content = Overlay(lockPanel, out lockPanel.contentTween, out lockPanel.contentTween2, out lockPanel.overlayTween);
 		lockPanel.fntMessage = Label("Message", content);
 
 		// Messages
 		InformativePanel info = p.informativePanel = Add<InformativePanel>("Informative", store, false);
-		content = Overlay(info, out t1, out t2, out t3);
-		info.contentTween = t1; info.contentTween2 = t2; info.overlayTween = t3;
+		content = Overlay(info, out info.contentTween, out info.contentTween2, out info.overlayTween);
 		info.background = Add<UISprite>("Background", content).gameObject;
 		info.labelTitle = Label("Title", content);
 		info.labelDescription = Label("Description", content);

@@ -21,7 +21,7 @@ public class MenuTests : GameTest
 		}
 	}
 
-	static void Key()
+	static void Escape()
 	{
 		Play.Key(KeyCode.Escape);
 		Wait(0.5f);
@@ -159,24 +159,24 @@ public class MenuTests : GameTest
 		Press("BtnJogar", "BtnOffline", "BtnClassicoSingleplayer");
 		foreach (string panel in new[] { "panel ModoDeJogo", "panel MultiplayerSelect", "panel Home" })
 		{
-			Key();
+			Escape();
 			Assert.Contains(panel, Shown());
 		}
 		Press("BtnRegras");
-		Key();
+		Escape();
 		Assert.Contains("panel Home", Shown());
 		Assert.False(EngineHost.QuitRequested);
-		Key();
+		Escape();
 		Assert.True(EngineHost.QuitRequested);
 
 		Restart();
 		Press("Welcome/BtnClose");
 		ToGame();
 		Press("BtnFechar");
-		Key();
+		Escape();
 		Assert.Contains("panel InterfaceController/Pause", Shown());
 		Assert.True(GameController.instance.bPause);
-		Key();
+		Escape();
 		Assert.DoesNotContain("panel InterfaceController/Pause", Shown());
 		Assert.False(GameController.instance.bPause);
 		for (int i = 0; i < 3; i++)
@@ -190,7 +190,7 @@ public class MenuTests : GameTest
 		}
 		Wait(2.5f);
 		Assert.Contains("panel InterfaceController/ScoreScreen", Shown());
-		Key();
+		Escape();
 		Wait(3f);
 		Assert.Contains("panel Home", Shown());
 		Assert.Equal(Scenes.Menu, Application.loadedLevelName);
